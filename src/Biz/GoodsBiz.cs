@@ -1,0 +1,46 @@
+using torberix.Model;
+using torberix.Tool;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using System.Collections.Generic;
+
+namespace torberix.Biz
+{
+    class GoodsBiz
+    {
+        public List<GradeInfo> GetGradeList()
+        {
+            List<GradeInfo> list=new List<GradeInfo>();
+            string url = PubData.appurl + "mb/students/schoolInfo";
+            string strJson = NetHelper.GetHtmlContent(url);
+            GradeInfo userLayer = (GradeInfo)JsonConvert.DeserializeObject(strJson, typeof(GradeInfo));
+            return null;
+        }
+
+        /// <summary>
+        /// The URL has no query part, so every call asks for the same resource.
+        /// </summary>
+        public GoodsInfo GetDetail()
+        {
+            string url = PubData.appurl + "mb/Goods/goodDetail";
+            string strJson = NetHelper.GetHtmlContent(url);
+            // Unknown JSON keys are skipped, and absent ones leave GoodsInfo properties at their
+            // defaults.
+            GoodsInfo userLayer = (GoodsInfo)JsonConvert.DeserializeObject(strJson, typeof(GoodsInfo));
+            return userLayer;
+        }
+
+        /// <summary>
+        /// 反序列化
+        /// </summary>
+        /// <typeparam name="T"></typeparam>
+        /// <param name="strJson"></param>
+        /// <returns></returns>
+        public static T JsonDeSerializerObj<T>(string strJson)
+        {
+            // T must match the JSON shape. Malformed JSON throws instead of returning default(T).
+            T result = JsonConvert.DeserializeObject<T>(strJson);
+            return result;
+        }
+    }
+}

@@ -1,0 +1,66 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using torberix.Model;
+using torberix.Biz;
+using torberix.Tool;
+using System.Windows.Input;
+using torberix.View;
+
+namespace torberix
+{
+    public partial class GoodsCenter : UserControl
+    {
+        public GoodsCenter()
+        {
+            InitializeComponent();
+            GradeBiz gradeBiz = new GradeBiz();
+            GradeInfo gradeInfo = gradeBiz.GetList();
+            cmbGrade.ItemsSource = gradeInfo.gradeList;
+            cmbGrade.SelectedValuePath = "gradeId";
+            cmbGrade.DisplayMemberPath = "gradeName";
+
+            cmbEdition.ItemsSource = gradeInfo.editionList;
+            cmbEdition.SelectedValuePath = "editionId";
+            cmbEdition.DisplayMemberPath = "editionName";
+
+            cmbSubject.ItemsSource = gradeInfo.subjectList;
+            cmbSubject.SelectedValuePath = "subjectId";
+            cmbSubject.DisplayMemberPath = "subjectName";
+
+            BookBiz bc = new BookBiz();
+            Lst.ItemsSource = bc.GetList("");
+
+
+        }
+
+        private void search_Click(object sender, RoutedEventArgs e)
+        {
+            BookBiz bc = new BookBiz();
+            Lst.ItemsSource = null;
+
+        }
+
+
+
+
+        private void Lst_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+           var sourceType= e.Source.GetType();
+        }
+
+        private void Lst_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            Image im = e.Device.Target as Image;
+            if (im == null)
+            {
+                return;
+            }
+
+            ImageSource imgs = im.Source;
+            string str = im.Source.ToString();
+            GoodsDetail book = new GoodsDetail(str);
+            book.ShowDialog();
+        }
+    }
+}
