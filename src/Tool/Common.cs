@@ -15,7 +15,7 @@ namespace torberix.Tool
         /// 根据url参数，生产加密后的key1
         /// </summary>
         /// <returns></returns>
-        public static string GenPkey(string[] urlParam)
+        public static string GenPkey(params string[] urlParam)
         {
             // Joins the parts with no separator, so ["ab","c"] and ["a","bc"] give the same key.
             string param = "";
