@@ -17,16 +17,16 @@ namespace torberix
             GradeBiz gradeBiz = new GradeBiz();
             GradeInfo gradeInfo = gradeBiz.GetList();
             cmbGrade.ItemsSource = gradeInfo.gradeList;
-            cmbGrade.SelectedValuePath = "gradeId";
-            cmbGrade.DisplayMemberPath = "gradeName";
+            cmbGrade.SelectedValuePath = "gid";
+            cmbGrade.DisplayMemberPath = "gname";
 
             cmbEdition.ItemsSource = gradeInfo.editionList;
-            cmbEdition.SelectedValuePath = "editionId";
-            cmbEdition.DisplayMemberPath = "editionName";
+            cmbEdition.SelectedValuePath = "eid";
+            cmbEdition.DisplayMemberPath = "ename";
 
             cmbSubject.ItemsSource = gradeInfo.subjectList;
-            cmbSubject.SelectedValuePath = "subjectId";
-            cmbSubject.DisplayMemberPath = "subjectName";
+            cmbSubject.SelectedValuePath = "sid";
+            cmbSubject.DisplayMemberPath = "sname";
 
             BookBiz bc = new BookBiz();
             Lst.ItemsSource = bc.GetList("");

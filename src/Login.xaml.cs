@@ -110,8 +110,8 @@ namespace torberix
                 string encodeStr = FileHelper.ReadLine(LogFile, Encoding.GetEncoding("gb2312"));
                 if(encodeStr!=null){
                     Decryptor decryptor = new Decryptor();
-                    string decryptStr = decryptor.Decrypt(encodeStr, "YOUR_ENCRYPTION_PASSWORD");
-                    string[] ArrUserKey=decryptStr.Split('|');
+                    string decryptStr = decryptor.Decrypt(encodeStr, "NationalCollegeEntranceExam.net");
+                    string[] ArrUserKey=decryptStr.Split('#');
                     if (ArrUserKey.Length == 2) {
                         txtName.Text = ArrUserKey[0];
                         txtPwd.Password = ArrUserKey[1];

@@ -86,15 +86,15 @@ namespace torberix
                 pb.Visibility = Visibility.Visible;
 
 
-                string userdir = System.Environment.CurrentDirectory + @"\uix\";
+                string userdir = System.Environment.CurrentDirectory + @"\Mp3\";
                 if (!FileHelper.Exists(userdir))
                 {
                     FileHelper.CreateDir(userdir);
                     
                 }
 
-                string filepath = System.Environment.CurrentDirectory + @"\uix\" + System.IO.Path.GetFileName(resourceUrl);
-                string dirpath = System.Environment.CurrentDirectory + @"\uix\" + System.IO.Path.GetFileNameWithoutExtension(resourceUrl);
+                string filepath = System.Environment.CurrentDirectory + @"\Mp3\" + System.IO.Path.GetFileName(resourceUrl);
+                string dirpath = System.Environment.CurrentDirectory + @"\Mp3\" + System.IO.Path.GetFileNameWithoutExtension(resourceUrl);
 
                 
                 int threadCount = 1;
@@ -227,8 +227,8 @@ namespace torberix
                         string[] tag = txtRemark.Tag.ToString().Split('|');
                         string resourceId = tag[0];
                         string resourceUrl = tag[1];
-                        string filepath = System.Environment.CurrentDirectory + @"\uix\" + System.IO.Path.GetFileName(resourceUrl);
-                        string dirpath = System.Environment.CurrentDirectory + @"\uix\" + System.IO.Path.GetFileNameWithoutExtension(resourceUrl);
+                        string filepath = System.Environment.CurrentDirectory + @"\Mp3\" + System.IO.Path.GetFileName(resourceUrl);
+                        string dirpath = System.Environment.CurrentDirectory + @"\Mp3\" + System.IO.Path.GetFileNameWithoutExtension(resourceUrl);
 
                         FileHelper.DeleteFile(filepath);
                         FileHelper.DeleteDir(dirpath,true);

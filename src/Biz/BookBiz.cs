@@ -36,7 +36,7 @@ namespace torberix.Biz
                 if (simpleObject.bookList[i].type == 1)
                 {
                     string[] oldUrlArray = simpleObject.bookList[i].bdownload_url.Split('/');
-                    string strFolder = System.Environment.CurrentDirectory + "/ebook/" + oldUrlArray[oldUrlArray.Length - 1].Split('.')[0]+ ".favebook";
+                    string strFolder = System.Environment.CurrentDirectory + @"\Mp3\" + oldUrlArray[oldUrlArray.Length - 1].Split('.')[0];
                     if (FileHelper.Exists(strFolder))
                     {
                         simpleObject.bookList[i].user_status = "已下载";
@@ -45,7 +45,7 @@ namespace torberix.Biz
                     {
                         simpleObject.bookList[i].user_status = "待下载";
                     }
-                    simpleObject.bookList[i].user_remark = simpleObject.bookList[i].bid + ";" + simpleObject.bookList[i].bdownload_url;
+                    simpleObject.bookList[i].user_remark = simpleObject.bookList[i].bid + "|" + simpleObject.bookList[i].bdownload_url;
                     bookList.Add(simpleObject.bookList[i]);
                 }
                 if (simpleObject.bookList[i].type == 2)
@@ -53,7 +53,7 @@ namespace torberix.Biz
                     if (simpleObject.bookList[i].bsubject_id != 5)
                     {
                        simpleObject.bookList[i].user_status = "待下载";
-                        simpleObject.bookList[i].user_remark = simpleObject.bookList[i].bid + ";" + simpleObject.bookList[i].bdownload_url;
+                        simpleObject.bookList[i].user_remark = simpleObject.bookList[i].bid + "|" + simpleObject.bookList[i].bdownload_url;
                         bookList.Add(simpleObject.bookList[i]);
                     }
                 }
@@ -85,7 +85,7 @@ namespace torberix.Biz
                 for (int i = 0; i < simpleObject.bookList.Count; i++)
                 {
                     simpleObject.bookList[i].user_status = "待下载";
-                    simpleObject.bookList[i].user_remark = simpleObject.bookList[i].bid + ";" + simpleObject.bookList[i].bdownload_url;
+                    simpleObject.bookList[i].user_remark = simpleObject.bookList[i].bid + "|" + simpleObject.bookList[i].bdownload_url;
                 }
                 return simpleObject.bookList[0];
             }
