@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
@@ -38,6 +39,9 @@ namespace torberix
         {
             BookBiz bc = new BookBiz();
             Lst.ItemsSource = null;
+            Lst.ItemsSource = bc.GetList("").Where(b => (cmbGrade.SelectedValue == null || b.bgrade_id.Equals(cmbGrade.SelectedValue))
+                && (cmbEdition.SelectedValue == null || b.bedition_id.Equals(cmbEdition.SelectedValue))
+                && (cmbSubject.SelectedValue == null || b.bsubject_id.Equals(cmbSubject.SelectedValue))).ToList();
 
         }
 
