@@ -40,6 +40,8 @@ namespace torberix
                 }
                 catch (Exception ex)
                 {
+                    LogBiz.AddLog("", "更新配置文件", ex.Message.ToString());
+                    MessageBox.Show("更新配置文件：" + ex.Message.ToString());
                 }
                 if (apiver.isupdate == 1)
                 {
@@ -93,8 +95,10 @@ namespace torberix
             {
                 System.Diagnostics.Process.Start("http://www.portal.example/app/setting.zip");
             }
-            catch
+            catch (Exception ex)
             {
+                LogBiz.AddLog("", "更新配置文件", ex.Message.ToString());
+                MessageBox.Show("更新配置文件：" + ex.Message.ToString());
             }
         }
 

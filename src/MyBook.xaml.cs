@@ -118,7 +118,22 @@ namespace torberix
                             }));
                             if (md.IsComplete)
                             {
-                                CompressHelper.UnZip(filepath, dirpath, "", true);
+                                try
+                                {
+                                    CompressHelper.UnZip(filepath, dirpath, "", true);
+                                }
+                                catch (Exception ex)
+                                {
+                                    LogBiz.AddLog("", "下载图书", ex.Message.ToString());
+                                    MessageBox.Show(ex.Message.ToString());
+                                    tb.Dispatcher.Invoke(new Action(() =>
+                                    {
+                                        tb.Visibility = Visibility.Visible;
+                                        pb.Visibility = Visibility.Hidden;
+                                    }));
+                                    this.IsDown = 0;
+                                    break;
+                                }
                                 MessageBox.Show("资源 下载成功！");
                                 tb.Dispatcher.Invoke(new Action(() =>
                                 {

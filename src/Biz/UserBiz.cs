@@ -27,9 +27,9 @@ namespace torberix.Biz
                 url.Append("&datetime=");
                 url.Append(now);
                 url.Append("&username=");
-                url.Append(username);
+                url.Append(Uri.EscapeDataString(username));
                 url.Append("&password=");
-                url.Append(password);
+                url.Append(Uri.EscapeDataString(password));
                 url.Append("&deviceno=");
                 url.Append(Common.GetMACAddress());
                 Url = url.ToString();

@@ -137,10 +137,13 @@ namespace torberix.Tool
             int core = 0;
             // Adds cores across every physical processor, so a two-socket machine with 4 cores
             // each gives 8. Zero is possible if the query returns no processors.
-            var cpus = new System.Management.ManagementObjectSearcher("select * from Win32_Processor").Get();
-            foreach (var cpu in cpus)
+            using (var searcher = new System.Management.ManagementObjectSearcher("select * from Win32_Processor"))
+            using (var cpus = searcher.Get())
             {
-                core += int.Parse(cpu["NumberOfCores"].ToString());
+                foreach (var cpu in cpus)
+                {
+                    core += int.Parse(cpu["NumberOfCores"].ToString());
+                }
             }
             return core;
         }

@@ -26,9 +26,8 @@ namespace torberix.Tool
                 throw new System.IO.FileNotFoundException("指定要压缩的文件: " + FileToZip + " 不存在!");
             }
 
-            // Without a given name the zip is named after the source file without its extension; a
-            // source name with no '.' makes Substring throw.
-            string ZipFile = string.IsNullOrEmpty(ZipedFileName) ? ZipedPath + @"\" + new FileInfo(FileToZip).Name.Substring(0, new FileInfo(FileToZip).Name.LastIndexOf('.')) + ".zip" : ZipedPath + @"\" + ZipedFileName + ".zip";
+            // Without a given name the zip is named after the source file without its extension.
+            string ZipFile = string.IsNullOrEmpty(ZipedFileName) ? ZipedPath + @"\" + Path.GetFileNameWithoutExtension(new FileInfo(FileToZip).Name) + ".zip" : ZipedPath + @"\" + ZipedFileName + ".zip";
             using (FileStream ZipFileStream = File.Create(ZipFile))
             {
                 using (ZipOutputStream ZipStream = new ZipOutputStream(ZipFileStream))

@@ -48,6 +48,18 @@ namespace torberix.Tests
         }
 
         [Fact]
+        public void A_file_with_no_extension_zips_under_its_own_name_and_unpacks_with_the_password()
+        {
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            File.WriteAllText(Path.Combine(dir, "README"), "unit1");
+
+            CompressHelper.ZipFile(dir + @"\README", dir);
+            CompressHelper.UnZip(Path.Combine(dir, "README.zip"), Path.Combine(dir, "out"), "aaa");
+
+            Assert.Equal("unit1", File.ReadAllText(Path.Combine(dir, "out", "README")));
+        }
+
+        [Fact]
         public void A_missing_book_makes_Start_throw()
         {
             string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
