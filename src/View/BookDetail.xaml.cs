@@ -159,8 +159,14 @@ namespace torberix.View
                 //声道
                 string str = Environment.CurrentDirectory + @"\XmlData\" + DirName + "\\" + bc.CurMulu.text + ".mp3";
                 bc.CurMulu.Mp3 = new Uri(str);
-                // A new player is created on every chapter change; the handlers that stop, pause
-                // or play use whichever player is current.
+                // The previous chapter's player is stopped and a new one is created on every
+                // chapter change; the handlers that stop, pause or play use whichever player is
+                // current.
+                if (mp != null)
+                {
+                    mp.Stop();
+                }
+                btnPlay.Content = "▶ " + "播放";
                 mp = new MusicPlay(bc.CurMulu.Mp3);
                 TimeSpan sp = new TimeSpan(0, 0, 0, 0, 0);
                 mp.SetPosition(sp);
@@ -399,7 +405,7 @@ namespace torberix.View
                         cvContent.Children.Add(btn);
                         //添加Name命名
                         cvContent.RegisterName(btn.Name, btn);
-                        PreBlockNum++;
+                        PreBlockNum = Math.Max(PreBlockNum, bi.id);
                     }
                 }
             }
@@ -426,12 +432,13 @@ namespace torberix.View
                     Thread.Sleep(100);
                 }
                 txtCN.Text = si.Chinese;
+                Uri mp3 = bc.CurMulu.Mp3;
                 Thread thread = new Thread(delegate()
                 {
                     Thread.Sleep(100);
                     // Each clip uses its own player, so a clip never moves the chapter player's
                     // position.
-                    MusicPlay mp2 = new MusicPlay(bc.CurMulu.Mp3);
+                    MusicPlay mp2 = new MusicPlay(mp3);
                     mp2.SetPosition(si.StartPostion);
                     mp2.Play();
                     IsStop = 2;
@@ -496,13 +503,16 @@ namespace torberix.View
         {
 
             bc.CurPage = int.Parse(btnPre.Tag.ToString());
-            // Stepping below the chapter's first page moves to the previous chapter. The first
-            // chapter never steps back, because its start page is handled in setButtonPage.
+            // Stepping below the chapter's first page moves to the previous chapter, loaded with
+            // its own player and opened on its last page. The first chapter never steps back,
+            // because its start page is handled in setButtonPage.
             if (bc.CurPage < bc.CurMulu.StartPage && bc.CurMulu.id > 1)
             {
                 int curMuluId = bc.CurMulu.id - 1;
                 // Find returns null if no chapter has that id.
                 bc.CurMulu = bc.Mulu.Find(b => b.id == curMuluId);
+                setCurMulu();
+                bc.CurPage = bc.CurMulu.EndPage;
             }
             setButtonPage();
             setBookContent();
@@ -513,12 +523,18 @@ namespace torberix.View
         private void btnNext_Click(object sender, RoutedEventArgs e)
         {
                 bc.CurPage = int.Parse(btnNext.Tag.ToString());
-                // Stepping past the chapter's last page moves to the next chapter by id, and
-                // setBookContent then loads it because its Lrc is still empty.
-                if (bc.CurPage > bc.CurMulu.EndPage)
+                // Stepping past the chapter's last page moves to the next chapter by id, loaded
+                // with its own player and opened on its start page. The last chapter's last page
+                // has no next page, so the view stays on it.
+                if (bc.CurPage > bc.CurMulu.EndPage && bc.CurMulu.id == bc.Mulu.Count)
+                {
+                    bc.CurPage = bc.CurMulu.EndPage;
+                }
+                else if (bc.CurPage > bc.CurMulu.EndPage)
                 {
                     int curMuluId = bc.CurMulu.id + 1;
                     bc.CurMulu = bc.Mulu.Find(b => b.id == curMuluId);
+                    setCurMulu();
                 }
                 setButtonPage();
                 setBookContent();
@@ -644,9 +660,12 @@ namespace torberix.View
 
         private void Window_Closed(object sender, EventArgs e)
         {
-            // The chapter player is stopped and any running clip thread is asked to stop before
-            // the content is released.
-            mp.Stop();
+            // The chapter player, if a chapter was opened, is stopped and any running clip thread
+            // is asked to stop before the content is released.
+            if (mp != null)
+            {
+                mp.Stop();
+            }
             IsStop = 1;
            
             bc = null;
@@ -694,7 +713,11 @@ namespace torberix.View
                 currBtn.Content = "0.8X速度";
             }
             mp.SetPosition(time);
-            mp.Play();
+            // Playback resumes only if it was playing; a paused chapter stays paused.
+            if (btnPlay.Content.ToString() == "❙❙ " + "暂停")
+            {
+                mp.Play();
+            }
             
             TimeSpan asd = mp.GetPosition();
             string str2 = asd.ToString();

@@ -39,7 +39,7 @@ namespace torberix.View
         /// </summary>
         int IsMp3Stop = 0;
         /// <summary>
-        /// 上一个区块个数
+        /// 已显示区块的最大编号
         /// </summary>
         int PreBlockNum = 0;
         /// <summary>
@@ -453,7 +453,7 @@ namespace torberix.View
                     btn.Click += new RoutedEventHandler(btnBlock_click);
                     canvas.Children.Add(btn);
                     canvas.RegisterName(btn.Name, btn);
-                    PreBlockNum++;
+                    PreBlockNum = Math.Max(PreBlockNum, item.id);
                 }
             }
 
@@ -504,11 +504,12 @@ namespace torberix.View
                 }
 
                 this.txtCN.Text = si.Chinese;
+                Uri mp3 = bc.CurMulu.Mp3;
 
                 Thread th = new Thread(() =>
                 {
                     Thread.Sleep(100);
-                    MusicPlay mplay = new MusicPlay(bc.CurMulu.Mp3);
+                    MusicPlay mplay = new MusicPlay(mp3);
                     mplay.SetPosition(si.StartPostion);
                     mplay.Play();
 
@@ -574,12 +575,14 @@ namespace torberix.View
             bc.CurPage = Int32.Parse(btnPre.Tag.ToString());
 
             // Tags hold target page numbers, so a page below the chapter's StartPage means the
-            // previous chapter. setBookContent then loads that chapter's files through setCurMulu,
-            // which resets CurPage to the new chapter's StartPage.
+            // previous chapter. It is loaded through setCurMulu and opened on its EndPage before
+            // the tags are set.
             if (bc.CurPage < bc.CurMulu.StartPage && bc.CurMulu.id > 1)
             {
                 int curMuluId = bc.CurMulu.id - 1;
                 bc.CurMulu = bc.Mulu.Find(b => b.id == curMuluId);
+                setCurMulu();
+                bc.CurPage = bc.CurMulu.EndPage;
             }
 
             setButtonPage();
@@ -593,12 +596,18 @@ namespace torberix.View
         {
             bc.CurPage = Int32.Parse(btnNext.Tag.ToString());
 
-            // Passing EndPage moves to the chapter with the next id. As with the previous-page
-            // case, the later setCurMulu call resets CurPage to that chapter's StartPage.
-            if (bc.CurPage > bc.CurMulu.EndPage)
+            // Passing EndPage moves to the chapter with the next id, and setCurMulu opens it on
+            // its StartPage before the tags are set. The last chapter's EndPage has no next page,
+            // so the view stays on it.
+            if (bc.CurPage > bc.CurMulu.EndPage && bc.CurMulu.id == bc.Mulu.Count)
+            {
+                bc.CurPage = bc.CurMulu.EndPage;
+            }
+            else if (bc.CurPage > bc.CurMulu.EndPage)
             {
                 int curMuluId = bc.CurMulu.id + 1;
                 bc.CurMulu = bc.Mulu.Find(b => b.id == curMuluId);
+                setCurMulu();
             }
 
             setButtonPage();
@@ -613,6 +622,10 @@ namespace torberix.View
             // Each pass that ends on the last page advances this counter, 1 to 2 to 3. Playback
             // stops at 3.
             int playButton = 1;//1一直，2当前页面播放，3退出
+
+            // Window_Closed releases the field while this thread may still be finishing, so the
+            // reading keeps its own reference to the book.
+            BookContent bc = this.bc;
 
             MusicPlay MuP = new MusicPlay(bc.CurMulu.Mp3);
 
@@ -728,6 +741,8 @@ namespace torberix.View
         /// </summary>
         private void Lst_MouseDoubleClick(object sender, MouseButtonEventArgs e)
         {
+            // As in txtText_MouseDown, the label is reset so the next press starts fresh reading.
+            this.btnPlay.Content = ("开始");
             StopPlayer();
 
             object obj = e.Device.Target;

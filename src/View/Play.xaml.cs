@@ -34,9 +34,9 @@ namespace torberix.View
             VideoTitle = title;
             Title = title + " - torberix player";
             VideoUrl = videoUrl;                       
-                // The history file must exist before SetStartPosition reads it.
+                // The history file must exist before SetStartPosition reads it once the video
+                // has opened.
                 CreateFile();
-                SetStartPosition();                             
             if (VideoUrl != "")
             {
                 // The button label doubles as the play state, so setting "播放" here makes playMedia
@@ -164,10 +164,14 @@ namespace torberix.View
             }
             // Stop only after saving, since saving reads media.Position.
             stopMedia();
+            dispatcherTimer.Stop();
         }
 
         private void media_MediaOpened(object sender, RoutedEventArgs e)
         {
+            // The saved position is set once the source has opened; assigning the source resets
+            // any position set before it.
+            SetStartPosition();
             // The slider works in milliseconds, matching the tick update and the seek in
             // timelineMUp.
             timelineSlider.Maximum = media.NaturalDuration.TimeSpan.TotalMilliseconds;

@@ -25,7 +25,8 @@ namespace torberix.View
             InitializeComponent();
             m_FilterManager = new QuartzTypeLib.FilgraphManager();
             // RenderFile builds the complete filter graph for the file and must come before Run.
-            m_FilterManager.RenderFile("D:\\myproject\\c#project\\torberix\\torberix\\res\\视频\\2.5及更早版本\\F9621_文件打印_张三_《全国青少年计算机编程水平考试Scratch作品创作》\\9.14\\1.flv");
+            // The file lies in the res folder beside the program.
+            m_FilterManager.RenderFile(System.Environment.CurrentDirectory + "\\res\\视频\\2.5及更早版本\\F9621_文件打印_张三_《全国青少年计算机编程水平考试Scratch作品创作》\\9.14\\1.flv");
             // The graph manager exposes each interface through a COM query. An `as` cast yields
             // null if an interface is unsupported.
             m_VideoWindow = m_FilterManager as QuartzTypeLib.IVideoWindow;
