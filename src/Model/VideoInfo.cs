@@ -30,7 +30,7 @@ namespace torberix.Model
     /// <summary>
     /// Groups videos under one name; childern is spelled as written and used by that name.
     /// </summary>
-    class VideoP
+    class VideoChapter
     {
         public string name { get; set; }
         public List<Video> childern { get; set; }

@@ -96,7 +96,7 @@ namespace torberix.Tool
                     }
                     // Entries get names relative to DirectoryToZip, with no top-level folder
                     // entry.
-                    ZipSetp(DirectoryToZip, ZipStream, "");
+                    ZipStep(DirectoryToZip, ZipStream, "");
                 }
             }
         }
@@ -107,7 +107,7 @@ namespace torberix.Tool
         /// <param name="strDirectory"></param>
         /// <param name="ZipStream"></param>
         /// <param name="parentPath"></param>
-        private static void ZipSetp(string strDirectory,ZipOutputStream ZipStream, string parentPath)
+        private static void ZipStep(string strDirectory,ZipOutputStream ZipStream, string parentPath)
         {
             // A trailing separator is added so the entry paths are built under the directory.
             if (strDirectory[strDirectory.Length - 1] != Path.DirectorySeparatorChar)
@@ -125,7 +125,7 @@ namespace torberix.Tool
                     // "sub\file.txt".
                     pPath += file.Substring(file.LastIndexOf(@"\") + 1);
                     pPath += @"\";
-                    ZipSetp(file, ZipStream, pPath);
+                    ZipStep(file, ZipStream, pPath);
                 }
                 else
                 {

@@ -5,6 +5,6 @@ namespace torberix.Tool
         /// <summary>
         /// A relative path with a leading backslash, meant to be added to a base directory.
         /// </summary>
-        public static string VidioHistoryFile = @"\videos\history.dat";
+        public static string VideoHistoryFile = @"\videos\history.dat";
     }
 }

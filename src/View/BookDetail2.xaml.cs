@@ -399,7 +399,7 @@ namespace torberix.View
         /// <summary>
         /// 设置背景图片
         /// </summary>
-        void setConverImg(Image img)
+        void setPageImg(Image img)
         {
             string path = System.Environment.CurrentDirectory + @"\Mp3\" + bc.DirName + "\\images\\";
 
@@ -473,7 +473,7 @@ namespace torberix.View
 
                 // setBookContent is also reached from the PlayMp3 thread, so image and canvas
                 // updates go through their dispatchers.
-                Action<Image> action = setConverImg;
+                Action<Image> action = setPageImg;
                 imgBook.Dispatcher.Invoke(action, new object[] { this.imgBook });
 
                 Action<Canvas> actionC = setBlock;

@@ -17,7 +17,7 @@ namespace torberix.View
         string VideoUrl = "";
         string VideoTitle="";
         string LogDir =Environment.CurrentDirectory+"\\log";
-        string VideoHistoryFile= Environment.CurrentDirectory + Config.VidioHistoryFile;
+        string VideoHistoryFile= Environment.CurrentDirectory + Config.VideoHistoryFile;
         protected enum PlayState
         {
             stoped=0,

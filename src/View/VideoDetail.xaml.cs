@@ -44,48 +44,48 @@ namespace torberix.View
             try
             {
                 BookBiz b = new BookBiz();
-                Book bookM = b.GetDetail(bookId,uid);
+                Book book = b.GetDetail(bookId,uid);
                 // A missing book name is taken to mean the user has not bought this book, so the
                 // video list is never requested.
-                if(bookM.bname==null)
+                if(book.bname==null)
                 {
                     IsBuy = 0;
                     return;
                 }
-                this.Title = bookM.bname;
-                VideoBiz bizK = new VideoBiz();
-                List<Video> videoListM = bizK.GetList(bookId);
-                List<VideoP> zhangList = new List<VideoP>();
+                this.Title = book.bname;
+                VideoBiz videoBiz = new VideoBiz();
+                List<Video> videoList = videoBiz.GetList(bookId);
+                List<VideoChapter> chapterList = new List<VideoChapter>();
                 // Builds one node per distinct chapter name, in the order each chapter first
                 // appears; later videos of a known chapter are skipped because the FindAll below
                 // already gathered them.
-                for (int i = 0; i < videoListM.Count; i++)
+                for (int i = 0; i < videoList.Count; i++)
                 {
-                    string curChpterName = videoListM[i].chapter_name;
+                    string curChapterName = videoList[i].chapter_name;
                     // Equals is called on each existing chapter name, so a video whose
                     // chapter_name is null would throw as soon as the list is non-empty.
-                    VideoP chapter = zhangList.Find(s=>s.name.Equals(curChpterName));
+                    VideoChapter chapter = chapterList.Find(s=>s.name.Equals(curChapterName));
                     if (chapter==null)//如果没有该章节，新建
                     {
-                        chapter = new VideoP();
-                        chapter.name = curChpterName;
+                        chapter = new VideoChapter();
+                        chapter.name = curChapterName;
                         chapter.childern = new List<Video>();
-                        List<Video> chapVidelList = videoListM.FindAll(s => s.chapter_name.Equals(curChpterName));
-                        for (int j = 0; j < chapVidelList.Count; j++)
+                        List<Video> chapterVideoList = videoList.FindAll(s => s.chapter_name.Equals(curChapterName));
+                        for (int j = 0; j < chapterVideoList.Count; j++)
                         {
                             // The tree template binds to name, so each video's section_name is
                             // copied there to label it under its chapter.
-                            chapVidelList[j].name = chapVidelList[j].section_name;
-                            chapter.childern.Add(chapVidelList[j]);
+                            chapterVideoList[j].name = chapterVideoList[j].section_name;
+                            chapter.childern.Add(chapterVideoList[j]);
                         }
-                        zhangList.Add(chapter);
+                        chapterList.Add(chapter);
                     }
                     else//如果有该章节，则无需再处理
                     {
                         continue;
                     }
                 }
-                this.Lst.ItemsSource = zhangList;
+                this.Lst.ItemsSource = chapterList;
             }
             catch (Exception ex)
             {
@@ -99,14 +99,14 @@ namespace torberix.View
         {
             // Only a click that lands on the TextBlock itself opens the player; a click on any
             // other element under the pointer is ignored.
-            var aa = e.Device.Target;
-            var s = aa.GetType();
-            if (s.Name == "TextBlock")
+            var current = e.Device.Target;
+            var typeInfo = current.GetType();
+            if (typeInfo.Name == "TextBlock")
             {
-                TextBlock t = (TextBlock)aa;
+                TextBlock t = (TextBlock)current;
                 if(t.Tag!=null)
                 {
-                    string videoUrl = GetVidelUrl(t.Tag.ToString(), false);
+                    string videoUrl = GetVideoUrl(t.Tag.ToString(), false);
                     // An empty result means the link could not be built, and this branch reports
                     // that the video is still downloading.
                     if(!string.IsNullOrEmpty(videoUrl))
@@ -130,9 +130,9 @@ namespace torberix.View
                 TextBlock tb = (TextBlock)sender;
                 if (tb.Tag != null)
                 {
-                    // The result is not used; with the current GetVidelUrl the reload flag does
+                    // The result is not used; with the current GetVideoUrl the reload flag does
                     // not affect anything.
-                    string videoUrl = GetVidelUrl(tb.Tag.ToString(), true);
+                    string videoUrl = GetVideoUrl(tb.Tag.ToString(), true);
                 }
             }
 
@@ -143,7 +143,7 @@ namespace torberix.View
         /// 获取指定视频url
         /// </summary>
         /// <returns></returns>
-        private string GetVidelUrl(string videoUrl,bool isReload)
+        private string GetVideoUrl(string videoUrl,bool isReload)
         {
             // Returns the input unchanged when it does not split into exactly five parts on '/',
             // and an empty string if building the signed link fails.
@@ -184,7 +184,7 @@ namespace torberix.View
         /// 获取指定视频url
         /// </summary>
         /// <returns></returns>
-        private string GetVidelUrl2(string videoUrl,bool isReload)
+        private string GetVideoUrl2(string videoUrl,bool isReload)
         {
             string res = videoUrl;
             try
