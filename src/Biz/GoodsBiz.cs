@@ -10,10 +10,9 @@ namespace torberix.Biz
     {
         public List<GradeInfo> GetGradeList()
         {
-            List<GradeInfo> list=new List<GradeInfo>();
             string url = PubData.appurl + "mb/students/schoolInfo";
             string strJson = NetHelper.GetHtmlContent(url);
-            GradeInfo userLayer = (GradeInfo)JsonConvert.DeserializeObject(strJson, typeof(GradeInfo));
+            GradeInfo gradeInfo = (GradeInfo)JsonConvert.DeserializeObject(strJson, typeof(GradeInfo));
             return null;
         }
 
@@ -26,8 +25,8 @@ namespace torberix.Biz
             string strJson = NetHelper.GetHtmlContent(url);
             // Unknown JSON keys are skipped, and absent ones leave GoodsInfo properties at their
             // defaults.
-            GoodsInfo userLayer = (GoodsInfo)JsonConvert.DeserializeObject(strJson, typeof(GoodsInfo));
-            return userLayer;
+            GoodsInfo goodsInfo = (GoodsInfo)JsonConvert.DeserializeObject(strJson, typeof(GoodsInfo));
+            return goodsInfo;
         }
 
         /// <summary>

@@ -13,15 +13,13 @@ namespace torberix.Biz
         /// </summary>
         public GradeInfo GetList()
         {
-            List<GradeInfo> list = new List<GradeInfo>();
-          
             string url = PubData.appurl + "mb/students/schoolInfo";
             string strJson = NetHelper.GetHtmlContent(url);
             // JSON keys with no matching property are skipped, and missing keys leave properties
             // at their defaults.
-            GradeInfo userLayer = (GradeInfo)JsonConvert.DeserializeObject(strJson, typeof(GradeInfo));
+            GradeInfo gradeInfo = (GradeInfo)JsonConvert.DeserializeObject(strJson, typeof(GradeInfo));
 
-            return userLayer;
+            return gradeInfo;
 
         }
         /// <summary>

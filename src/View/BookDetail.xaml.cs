@@ -347,8 +347,8 @@ namespace torberix.View
                 }
 
                 string path = Environment.CurrentDirectory + @"\XmlData\" + bc.DirName + "\\jpg";
-                BitmapImage Image = new BitmapImage(new Uri(path + "\\png" + bc.CurPage + ".jpg", UriKind.Absolute));
-                imgBook.Source = (ImageSource)Image;
+                BitmapImage bmp = new BitmapImage(new Uri(path + "\\png" + bc.CurPage + ".jpg", UriKind.Absolute));
+                imgBook.Source = bmp;
 
                 //动态加载书本内容中可以点击的button,这样就有几个for，方法稍显繁琐，但效果还不错。同时按钮命名要唯一，所以考虑选择id来区分唯一
                 for (int i = 1; i <= PreBlockNum; i++)
