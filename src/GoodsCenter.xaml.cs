@@ -50,7 +50,6 @@ namespace torberix
 
         private void Lst_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-           var sourceType= e.Source.GetType();
         }
 
         private void Lst_MouseDoubleClick(object sender, MouseButtonEventArgs e)
@@ -61,7 +60,6 @@ namespace torberix
                 return;
             }
 
-            ImageSource imgs = im.Source;
             string str = im.Source.ToString();
             GoodsDetail book = new GoodsDetail(str);
             book.ShowDialog();

@@ -168,8 +168,7 @@ namespace torberix.View
                 }
                 btnPlay.Content = "▶ " + "播放";
                 mp = new MusicPlay(bc.CurMulu.Mp3);
-                TimeSpan sp = new TimeSpan(0, 0, 0, 0, 0);
-                mp.SetPosition(sp);
+                mp.SetPosition(TimeSpan.Zero);
                 setSoundInfo();
                 setPageSound();
                 // Loading a chapter always resets the view to that chapter's start page.
@@ -202,7 +201,7 @@ namespace torberix.View
                 {
                     // Fields are split on the full-width '＠'. A piece with no '＠' is skipped and
                     // takes no sound id.
-                    string[] temp = str.ToString().Split('＠');
+                    string[] temp = str.Split('＠');
                     if (temp.Length == 1)
                     {
                         continue;
@@ -280,7 +279,7 @@ namespace torberix.View
         private void setPageSound()
         {
             DataSet ds = XmlHelper.ConvertXMLToDataSet(bc.CurMulu.Key);
-            string str = "", content = "";
+            string str = "";
             int j = 0, PageNum = 0;
             // Key rows are grouped into runs of the same page. Each run is written as
             // "page|count|index of the row after the run"; the last run uses the index of its own
@@ -549,7 +548,6 @@ namespace torberix.View
             mp.Play();
             while (true)
             {
-                bool isFind = true;
                 int j = 0;
                 PageSound ps = new PageSound();
                 int i = 0;
@@ -718,21 +716,14 @@ namespace torberix.View
             {
                 mp.Play();
             }
-            
-            TimeSpan asd = mp.GetPosition();
-            string str2 = asd.ToString();
         }
 
         private void Grid_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            Object o1 = e.Device.Target;
-            Type o1type = o1.GetType();
         }
 
         private void RowDefinition_MouseDown(object sender, MouseButtonEventArgs e)
         {
-            Object o1 = e.Device.Target;
-            Type o1type = o1.GetType();
         }
     }
 }

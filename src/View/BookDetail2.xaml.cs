@@ -211,8 +211,7 @@ namespace torberix.View
                 // A fresh player is created for each chapter load. StopPlayer stops only this
                 // instance.
                 mp = new MusicPlay(bc.CurMulu.Mp3);
-                TimeSpan time = new TimeSpan(0, 0, 0, 0, 0);
-                mp.SetPosition(time);
+                mp.SetPosition(TimeSpan.Zero);
 
                 setSoundInfo();
                 setPageSound();
@@ -247,11 +246,11 @@ namespace torberix.View
                 List<String> lst = (from c in arr1 where c.Length > 4 select c).ToList();
 
                 int count = 0;
-                foreach (object obj in lst)
+                foreach (string fragment in lst)
                 {
                     // Fields are split on the full-width '＠'. A fragment with no '＠' is skipped
                     // and does not consume an id.
-                    string[] arr2 = obj.ToString().Split('＠');
+                    string[] arr2 = fragment.Split('＠');
 
                     if (arr2.Length == 1)
                     {

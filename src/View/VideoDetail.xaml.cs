@@ -132,7 +132,7 @@ namespace torberix.View
                 {
                     // The result is not used; with the current GetVideoUrl the reload flag does
                     // not affect anything.
-                    string videoUrl = GetVideoUrl(tb.Tag.ToString(), true);
+                    GetVideoUrl(tb.Tag.ToString(), true);
                 }
             }
 
