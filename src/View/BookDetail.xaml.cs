@@ -213,38 +213,38 @@ namespace torberix.View
                         int Start_minute = 0;
                         int Start_second = 0;
                         int Start_milliseconds = 0;
-                        string[] xx = temp[0].Split('.');
+                        string[] arrTime = temp[0].Split('.');
                         // A timestamp with no colon is total seconds, so "83.25" gives 1 min 23 s
                         // 250 ms. A timestamp with a colon is minutes:seconds, so "01:23.456"
                         // gives 1 min 23 s 456 ms.
-                        if (xx[0].IndexOf(":") == -1)
+                        if (arrTime[0].IndexOf(":") == -1)
                         {
-                            Start_minute = int.Parse(xx[0]) / 60;
-                            Start_second = int.Parse(xx[0]) % 60;
+                            Start_minute = int.Parse(arrTime[0]) / 60;
+                            Start_second = int.Parse(arrTime[0]) % 60;
                             // A three-digit fraction is milliseconds; any other length is read as
                             // hundredths and multiplied by 10, so ".25" gives 250 ms.
-                            if (xx[1].Length == 3)
+                            if (arrTime[1].Length == 3)
                             {
-                                Start_milliseconds = int.Parse(xx[1]);
+                                Start_milliseconds = int.Parse(arrTime[1]);
                             }
                             else
                             {
-                                Start_milliseconds = int.Parse(xx[1]) * 10;
+                                Start_milliseconds = int.Parse(arrTime[1]) * 10;
                             }
 
                         }
                         else
                         {
-                            string[] temp3 = xx[0].Split(':');
-                            Start_minute = int.Parse(temp3[0]);
-                            Start_second = int.Parse(temp3[1]);
-                            if (xx[1].Length == 3)
+                            string[] arrM = arrTime[0].Split(':');
+                            Start_minute = int.Parse(arrM[0]);
+                            Start_second = int.Parse(arrM[1]);
+                            if (arrTime[1].Length == 3)
                             {
-                                Start_milliseconds = int.Parse(xx[1]);
+                                Start_milliseconds = int.Parse(arrTime[1]);
                             }
                             else
                             {
-                                Start_milliseconds = int.Parse(xx[1])*10;
+                                Start_milliseconds = int.Parse(arrTime[1])*10;
                             }
                         }
                         si.StartPostion = new TimeSpan(0, 0, Start_minute, Start_second, Start_milliseconds);

@@ -620,7 +620,7 @@ namespace torberix.View
         {
             // Each pass that ends on the last page advances this counter, 1 to 2 to 3. Playback
             // stops at 3.
-            int playButton = 1;//1一直，2当前页面播放，3退出
+            int playStage = 1;//1一直，2当前页面播放，3退出
 
             // Window_Closed releases the field while this thread may still be finishing, so the
             // reading keeps its own reference to the book.
@@ -667,7 +667,7 @@ namespace torberix.View
                     else if (IsMp3Stop == 1)
                     {
                         MuP.Stop();
-                        playButton = 3;
+                        playStage = 3;
                         break;
                     }
 
@@ -684,13 +684,13 @@ namespace torberix.View
 
                         if (bc.CurPage == bc.CurMulu.EndPage)
                         {
-                            if (playButton == 1)
+                            if (playStage == 1)
                             {
-                                playButton = 2;
+                                playStage = 2;
                             }
-                            else if (playButton == 2)
+                            else if (playStage == 2)
                             {
-                                playButton = 3;
+                                playStage = 3;
                             }
                         }
 
@@ -698,7 +698,7 @@ namespace torberix.View
                     }
                 }
 
-                if (playButton == 3)
+                if (playStage == 3)
                 {
                     MuP.Stop();
                     return;
